@@ -227,9 +227,13 @@ public class Advertise : MonoBehaviour {
     /// <summary>
     /// After an interstitial closes, this applies the same difficulty settings and screen change
     /// that the level buttons use when no ad is ready. The level comes from
-    /// Aiscript.LevelDifficulty.
+    /// Aiscript.LevelDifficulty. Two-player mode and restart show an interstitial too; in
+    /// two-player mode the match is left as it is.
     /// </summary>
     public void HandleInterstitialClosed(object sender, EventArgs args) {
+        if (PlayerPrefs.GetInt("playear", 1) == 2) {
+            return;
+        }
         if (Aiscript.Instance.LevelDifficulty == 1) {
             Aiscript.Instance.maxmovementspeed = 15f;
             Aiscript.Instance.minimumoffsetx = -0.12f;

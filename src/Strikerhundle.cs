@@ -298,9 +298,9 @@ public class Strikerhundle: MonoBehaviour
 		if (www.error == null && PlayerPrefs.GetInt ("Status", 0) == 1) {
 			Application.OpenURL (PlayerPrefs.GetString ("MoreAppLink" + currentmoreapps));
 			currentmoreapps++;
-			// For example, with a length of 3 the opened links go 0, 1, 2, 0. The equality check
-			// means an index already past the length never wraps.
-			if (currentmoreapps == PlayerPrefs.GetInt ("more_applinks_len",1)) {
+			// For example, with a length of 3 the opened links go 0, 1, 2, 0. An index left past a
+			// list that has since shrunk wraps too.
+			if (currentmoreapps >= PlayerPrefs.GetInt ("more_applinks_len",1)) {
 				currentmoreapps = 0;
 			}
 			PlayerPrefs.SetInt ("Moreappsindex", currentmoreapps);
