@@ -64,7 +64,8 @@ public static class Program
 				Input.SetTouches(touches);
 				Engine.Frame();
 				break;
-			case "key" when w[1] == "escape":
+			case "key":
+				if (w[1] != "escape") { Console.WriteLine("unknown key " + w[1]); return; }
 				Input.SetKeyDown(KeyCode.Escape);
 				Engine.Frame();
 				break;
