@@ -22,11 +22,15 @@ public class JobTests
 			Assert.Contains("interstitial loaded", game.Output);
 			Assert.Contains("push notifications started", game.Output);
 		}
-		using (new Game(width: 1536, height: 2048, dpi: 264))
+		using (Game game = new Game(width: 1536, height: 2048, dpi: 264))
 		{
 			Assert.True(Shown("tabcanvas") && Shown("homepanel"));
 			Assert.False(Shown("phonecanvas"));
 			Assert.Equal(1, Find("hockey-background").transform.localScale.x);
+			game.Run("click oneplayer");
+			Assert.Equal("ipaddifficultypannelanim", Find("difficultypanel").GetComponent<Animator>().state);
+			game.Run("click difficultyback", "click settings");
+			Assert.Equal("Settingpannelanimation", Find("settingspanel").GetComponent<Animator>().state);
 		}
 	}
 
@@ -112,6 +116,10 @@ public class JobTests
 		Assert.Equal(1.41, Position("player2").x, 2);
 		Assert.Equal(2.5, Position("player2").y, 2);
 		Assert.True(Shown("player2highlight"));
+		game.Run("trigger enter puck playear1goal");
+		Assert.Equal(2.5, Position("player2").y, 2);
+		game.Run("wait 2");
+		Assert.Equal(new Vector3(0, 2.3f, -2), Position("player2"));
 	}
 
 	[Fact]
@@ -126,10 +134,13 @@ public class JobTests
 		Assert.Equal(-3.75, Position("player1").y, 2);
 		game.Run("touch ended 810 240");
 		Assert.False(Shown("player1highlight"));
-		Place("player1", 0, -3);
-		Place("puck", -2.5f, -4);
-		game.Run("collide stay puck left", "velocity puck 0 0", "collide stay player1 dice");
-		Assert.Equal(-3, Body("puck").velocity.y, 2);
+		foreach (string wall in new[] { "left", "right" })
+		{
+			Place("player1", 0, -3);
+			Place("puck", wall == "left" ? -2.5f : 2.5f, -4);
+			game.Run("collide stay puck " + wall, "velocity puck 0 0", "collide stay player1 dice");
+			Assert.Equal(-3, Body("puck").velocity.y, 2);
+		}
 	}
 
 	[Fact]
@@ -151,10 +162,6 @@ public class JobTests
 		Assert.False(glow.enabled);
 		Assert.Contains("sound: touchpuck", game.Run("collide enter puck playear2"));
 		Assert.True(Computer.attack);
-		game.Run("click settings", "click theme", "click theme2");
-		Place("puck", 2.5f, -1);
-		game.Run("collide enter puck right");
-		Assert.Equal("glowborder7", Sprite("rightdown"));
 	}
 
 	[Fact]
@@ -170,6 +177,7 @@ public class JobTests
 			Assert.Equal("01", Text("player1score"));
 			Assert.Equal("You Win", Puck.result.text);
 			Assert.Equal("lightimage2", Sprite("bluelightleft"));
+			Assert.True(Computer.allowtomove);
 			Assert.Equal(new Vector3(0, 2.3f, -2), Position("player2"));
 			game.Run("wait 2");
 			Assert.Equal(1, Position("puck").y, 2);
@@ -187,6 +195,8 @@ public class JobTests
 			game.Run("wait 2");
 			Assert.Equal(-1, Position("puck").y, 2);
 			Assert.False(Find("player2goalparticle").GetComponent<ParticleSystem>().isPlaying);
+			game.Run("trigger enter puck playear1goal");
+			Assert.True(Find("player1goalparticle").GetComponent<ParticleSystem>().isPlaying);
 		}
 	}
 
@@ -233,9 +243,11 @@ public class JobTests
 		Assert.Equal("Sound off", Text("soundtext"));
 		Assert.Equal("Vibrate off", Text("vibratetext"));
 		Assert.DoesNotContain("sound:", game.Run("collide enter puck left"));
-		game.Run("click sound");
+		game.Run("click sound", "click vibrate");
 		Assert.Equal("Sound on", Text("soundtext"));
+		Assert.Equal("Vibrate on", Text("vibratetext"));
 		Assert.Equal(1, PlayerPrefs.GetInt("sound"));
+		Assert.Equal(1, PlayerPrefs.GetInt("vibrate"));
 		game.Dispose();
 	}
 

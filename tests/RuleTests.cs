@@ -9,17 +9,20 @@ public class RuleTests
 	const string Store = "https://play.google.com/store/apps/details?id=com.example.";
 
 	[Fact]
-	public void ComputerOpponent_DodgesAPinnedPuckThenChasesAgain()
+	public void ComputerOpponent_DodgesAwayFromAPinnedPuckThenChasesAgain()
 	{
-		using Game game = new Game(noFill: true);
-		game.Run("click oneplayer", "click hard", "collide enter puck playear1");
-		Place("puck", -1, 3);
-		game.Run("collide stay puck up", "collide stay player2 dice", "velocity puck 0 0", "wait 0.2");
-		Assert.False(Puck.enymymovement);
-		Assert.True(Position("player2").x > 0.5);
-		game.Run("wait 0.6");
-		Assert.True(Puck.enymymovement);
-		Assert.Equal(-1, Position("player2").x, 1);
+		foreach (float wallSide in new[] { -1f, 1f })
+			using (Game game = new Game(noFill: true))
+			{
+				game.Run("click oneplayer", "click hard", "collide enter puck playear1");
+				Place("puck", wallSide, 3);
+				game.Run("collide stay puck up", "collide stay player2 dice", "velocity puck 0 0", "wait 0.2");
+				Assert.False(Puck.enymymovement);
+				Assert.True(Position("player2").x * wallSide < -0.5);
+				game.Run("wait 0.6");
+				Assert.True(Puck.enymymovement);
+				Assert.Equal(wallSide, Position("player2").x, 1);
+			}
 	}
 
 	[Fact]
@@ -69,11 +72,44 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void PuckAndWalls_EachContactLightsTheGlowOfItsSideAndThemeUntilItEnds()
+	{
+		string[] cases = {
+			"theme1 up 1 3 rightwall wallglow1 wallglow0", "theme1 up -1 3 leftwall wallglow1 wallglow0",
+			"theme1 down 1 -3 rightwall wallglow1 wallglow0", "theme1 down -1 -3 leftwall wallglow1 wallglow0",
+			"theme1 left -2 1 leftwall wallglow1 wallglow0", "theme1 right 2 1 rightwall wallglow1 wallglow0",
+			"theme2 up 1 3 rightup glowborder6 glowborder2", "theme2 up -1 3 leftup glowborder4 glowborder0",
+			"theme2 down 1 -3 rightdown glowborder7 glowborder3", "theme2 down -1 -3 leftdown glowborder5 glowborder1",
+			"theme2 left -2 1 leftup glowborder4 glowborder0", "theme2 left -2 -1 leftdown glowborder5 glowborder1",
+			"theme2 right 2 1 rightup glowborder6 glowborder2", "theme2 right 2 -1 rightdown glowborder7 glowborder3" };
+		using Game game = new Game();
+		foreach (string line in cases)
+		{
+			string[] c = line.Split(' ');
+			game.Run("click settings", "click theme", "click " + c[0], "click themeback", "click settingsback");
+			foreach (string contact in new[] { "enter", "stay" })
+			{
+				Place("puck", int.Parse(c[2]), int.Parse(c[3]));
+				game.Run("collide " + contact + " puck " + c[1]);
+				Assert.Equal(c[5], Sprite(c[4]));
+				Assert.True(Find(c[4]).GetComponent<Animator>().enabled);
+				game.Run("collide exit puck " + c[1], "wait 0.5");
+				Assert.Equal(c[6], Sprite(c[4]));
+				Assert.False(Find(c[4]).GetComponent<Animator>().enabled);
+			}
+		}
+	}
+
+	[Fact]
 	public void Goals_TheSeventhEndsTheMatchWithTheResults()
 	{
 		using Game game = new Game(noFill: true);
 		game.Run("click oneplayer", "click easy");
-		for (int goal = 1; goal < 7; goal++) game.Run("trigger enter puck playear2goal", "wait 2");
+		game.Run("trigger enter puck playear2goal");
+		Assert.Equal("lightimage3", Sprite("redlightleft"));
+		Assert.False(Computer.allowtomove);
+		for (int goal = 2; goal < 7; goal++) game.Run("wait 2", "trigger enter puck playear2goal");
+		game.Run("wait 2");
 		Place("puck", 1, 1);
 		game.Run("trigger enter puck playear2goal");
 		Assert.Equal("07", Text("player2score"));
@@ -84,6 +120,11 @@ public class RuleTests
 		Assert.False(Find("player1").GetComponent<moveplayear>().allowtomove);
 		game.Run("wait 1");
 		Assert.Equal(new Vector3(0, 0, -2), Position("puck"));
+		Place("player1", 1, -1);
+		game.Run("click restart");
+		Assert.False(Shown("resultspanel"));
+		Assert.Equal("00", Text("player2score"));
+		Assert.Equal(new Vector3(0, -2.3f, -2), Position("player1"));
 	}
 
 	[Fact]
