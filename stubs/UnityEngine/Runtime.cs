@@ -56,7 +56,10 @@ namespace UnityEngine
 			get
 			{
 				foreach (GameObject o in Engine.objects)
-					if (o.tag == "MainCamera" && o.active && o.GetComponent<Camera>() != null) return o.GetComponent<Camera>();
+				{
+					Camera camera = o.GetComponent<Camera>();
+					if (o.tag == "MainCamera" && o.active && camera != null) return camera;
+				}
 				return null;
 			}
 		}
@@ -96,11 +99,12 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (loadedFrom == FilePath) return values;
-				loadedFrom = FilePath;
+				string path = FilePath;
+				if (loadedFrom == path) return values;
+				loadedFrom = path;
 				values = new Dictionary<string, object>();
-				if (File.Exists(FilePath))
-					foreach (KeyValuePair<string, JsonElement> pair in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath)))
+				if (File.Exists(path))
+					foreach (KeyValuePair<string, JsonElement> pair in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(path)))
 						values[pair.Key] = pair.Value.ValueKind == JsonValueKind.Number ? pair.Value.GetInt32() : pair.Value.GetString();
 				return values;
 			}
@@ -114,7 +118,7 @@ namespace UnityEngine
 		static void Set(string key, object value)
 		{
 			Values[key] = value;
-			File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
+			File.WriteAllText(loadedFrom, JsonSerializer.Serialize(values));
 		}
 	}
 
