@@ -549,7 +549,7 @@ public class Strikerhundle: MonoBehaviour
 		}
 		if (other.gameObject.tag == "up") 
 		{
-			if (sound) {
+			if (sound && !walltouchsound.isPlaying) {
 				walltouchsound.Play ();
 			}
 			GetComponent<Rigidbody> ().AddForce (Vector3.down * force);
@@ -581,7 +581,7 @@ public class Strikerhundle: MonoBehaviour
 		}
 		if (other.gameObject.tag == "down") 
 		{
-			if (sound) {
+			if (sound && !walltouchsound.isPlaying) {
 				walltouchsound.Play ();
 			}
 			GetComponent<Rigidbody> ().AddForce (Vector3.up * force);
@@ -609,7 +609,7 @@ public class Strikerhundle: MonoBehaviour
 		}
 		if (other.gameObject.tag == "left") 
 		{
-			if (sound) {
+			if (sound && !walltouchsound.isPlaying) {
 				walltouchsound.Play ();
 			}
 			GetComponent<Rigidbody> ().AddForce (Vector3.right * force);
@@ -631,7 +631,7 @@ public class Strikerhundle: MonoBehaviour
 		}
 		if (other.gameObject.tag == "right") 
 		{
-			if (sound) {
+			if (sound && !walltouchsound.isPlaying) {
 				walltouchsound.Play ();
 			}
 			GetComponent<Rigidbody> ().AddForce (Vector3.left * force);
@@ -671,7 +671,7 @@ public class Strikerhundle: MonoBehaviour
 			rightwall.GetComponent<SpriteRenderer> ().sprite = wallglow [0];
 			leftwall.GetComponent<SpriteRenderer> ().sprite = wallglow [0];
 			rightwall.transform.localScale = new Vector3 (0.3262222f, 0.321f, rightwall.transform.localScale.z);
-			rightwall.transform.localScale = new Vector3 (0.3262222f, 0.321f, rightwall.transform.localScale.z);
+			leftwall.transform.localScale = new Vector3 (0.3262222f, 0.321f, leftwall.transform.localScale.z);
 		} else {
 			if (leftupanimator.isActiveAndEnabled) {
 				leftupanimator.enabled = false;
@@ -923,16 +923,24 @@ public class Strikerhundle: MonoBehaviour
 
 	public void Update()
 	{
-		// Caps the positive x and y velocity at 8.5 each frame. For example, (10, -12) becomes
-		// (8.5, -12), because negative components pass through unchanged.
+		// Caps the x and y velocity at 8.5 either way each frame. For example, (10, -12) becomes
+		// (8.5, -8.5).
 		velocityvector = GetComponent<Rigidbody> ().velocity;
 		if (GetComponent<Rigidbody> ().velocity.x > 8.5f)
 		{
 			velocityvector.x =  8.5f;
 		}
+		else if (GetComponent<Rigidbody> ().velocity.x < -8.5f)
+		{
+			velocityvector.x = -8.5f;
+		}
 		if (GetComponent<Rigidbody>().velocity.y > 8.5f)
 		{
 			velocityvector.y = 8.5f;
+		}
+		else if (GetComponent<Rigidbody>().velocity.y < -8.5f)
+		{
+			velocityvector.y = -8.5f;
 		}
 		gameObject.GetComponent<Rigidbody> ().velocity = velocityvector;
 
@@ -953,7 +961,8 @@ public class Strikerhundle: MonoBehaviour
 	}
 
 	/// <summary>
-	/// Listeners are added on every call to this dialog.
+	/// Listeners are added on every call to this dialog, after the earlier ones are removed, so each
+	/// press runs its action once.
 	/// </summary>
 	void ShowExitDialog()
 	{
@@ -962,6 +971,8 @@ public class Strikerhundle: MonoBehaviour
 		Button btnYes = exitPanel.transform.GetChild (0).GetChild (0).GetChild (1).GetComponent<Button>();
 		Button btnNo = exitPanel.transform.GetChild (0).GetChild (0).GetChild (2).GetComponent<Button>();
 
+		btnYes.onClick.RemoveAllListeners ();
+		btnNo.onClick.RemoveAllListeners ();
 		btnYes.onClick.AddListener (() => {
 			exitPanel.SetActive(false);
 			Application.Quit();

@@ -60,7 +60,8 @@ public class moveplayear : MonoBehaviour
 						if(position.y > 0)
 						{
 							// count and count1 make sure each striker's child highlight is
-							// switched on only once per touch. TouchPhase.Ended turns it off.
+							// switched on only once per touch. TouchPhase.Ended on the same half
+							// turns it off.
 							if(PlayerPrefs.GetInt("playear", 1) == 2 && count==0)
 							{
                                 playear2.transform.GetChild(1).gameObject.SetActive(true);
@@ -104,12 +105,14 @@ public class moveplayear : MonoBehaviour
 					}
 					if(touch.phase == TouchPhase.Ended)
 					{
-						if(count == 1)
+						// Only the highlight of the half where the finger lifts is switched off.
+						Vector2 position = (Vector2) Camera.main.ScreenToWorldPoint(touch.position);
+						if(count == 1 && position.y > 0)
 						{
 							count = 0;
 							playear2.transform.GetChild(1).gameObject.SetActive(false);
 						}
-						if(count1 == 1)
+						if(count1 == 1 && position.y <= 0)
 						{
 							count1 = 0;
 							transform.GetChild(1).gameObject.SetActive(false);

@@ -68,7 +68,7 @@ public class RuleTests
 		game.Run("velocity puck 10 9", "wait 0.02");
 		Assert.Equal(new Vector3(8.5f, 8.5f, 0), Body("puck").velocity);
 		game.Run("velocity puck -12 -10", "wait 0.02");
-		Assert.Equal(new Vector3(-12, -10, 0), Body("puck").velocity);
+		Assert.Equal(new Vector3(-8.5f, -8.5f, 0), Body("puck").velocity);
 	}
 
 	[Fact]

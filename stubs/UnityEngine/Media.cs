@@ -119,6 +119,8 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
+		/// <summary>Nothing is played, so no sound is still playing when asked.</summary>
+		public bool isPlaying => false;
 		public void Play() => Console.WriteLine("sound: " + gameObject.name);
 	}
 
