@@ -14,7 +14,7 @@ public class Advertise : MonoBehaviour {
     public BannerView bannerView;
     public InterstitialAd interstitial;
     public bool loadinterstitialad = false;
-    private int i = 0, currentindex = 0;
+    private int i = 0, currentindex = 0, missedcount = 0;
     public Image adImage;
     public Canvas Adcanvas;
     public static Advertise Instance;
@@ -66,7 +66,7 @@ public class Advertise : MonoBehaviour {
         RequestBanner();
     }
     public void ClickonDownloadButton() {
-        Adcanvas.gameObject.SetActive(false);
+        ClickonCloseButton();
         // currentindex is the image shown last, so its "Applink" entry is the matching store link.
         // Falls back to "0" if no link was saved.
         Application.OpenURL(PlayerPrefs.GetString("Applink" + currentindex, "0"));
@@ -125,30 +125,39 @@ public class Advertise : MonoBehaviour {
                 texture = new Texture2D(800, 480);
                 WWW www = new WWW(Urls[i]);
                 yield return www;
+                // A failed download saves nothing, so no blank texture is cached as a promo.
+                if (www.error != null) {
+                    continue;
+                }
                 www.LoadImageIntoTexture(texture);
                 PJD.FullImage.Add(Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0)));
                 string path = Application.persistentDataPath + "/texture" + i;
                 System.IO.File.WriteAllBytes(path, texture.EncodeToJPG());
-                // totalcount grows on every successful save and is never reset here, so repeated
-                // fetches push it past the number of files.
-                PlayerPrefs.SetInt("totalcount", PlayerPrefs.GetInt("totalcount") + 1);
+                // totalcount is one past the highest saved index, so a repeated fetch of the same
+                // images keeps it the same.
+                PlayerPrefs.SetInt("totalcount", i + 1);
             }
         }
         PlayerPrefs.SetString("HaveAd", "1");
     }
     /// <summary>
     /// Shows the cached image at index i, then moves i on with wraparound and saves it. A missing
-    /// file moves to the next index and tries again.
+    /// file moves to the next index and tries again; once every index has been missed, the promo
+    /// is closed as the close button does.
     /// </summary>
     public void ShowOfflineAds() {     //For  Offline
         currentindex = i;
         Texture2D texture = new Texture2D(1, 1);
         if (!System.IO.File.Exists(Application.persistentDataPath + "/texture" + i)) {
             i += 1;
-            // Wraps to 0 when i reaches totalcount. For example, with totalcount 3 the order is 0,
-            // 1, 2, 0.
-            if (i == PlayerPrefs.GetInt("totalcount", 0)) {
+            // Wraps to 0 when i reaches totalcount or is past it. For example, with totalcount 3 the
+            // order is 0, 1, 2, 0.
+            if (i >= PlayerPrefs.GetInt("totalcount", 0)) {
                 i = 0;
+            }
+            if (++missedcount > PlayerPrefs.GetInt("totalcount", 0)) {
+                ClickonCloseButton();
+                return;
             }
             ShowOfflineAds();
         } else {

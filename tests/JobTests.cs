@@ -49,6 +49,9 @@ public class JobTests
 		Texture2D cached = new Texture2D(1, 1);
 		Assert.True(cached.LoadImage(File.ReadAllBytes(Path.Combine(game.Data, "texture1"))));
 		Assert.Equal(6, cached.width);
+		using Game again = game.Restart(StubWeb);
+		again.Run("wait 0.2");
+		Assert.Equal(2, PlayerPrefs.GetInt("totalcount"));
 	}
 
 	[Fact]
@@ -60,7 +63,9 @@ public class JobTests
 		Assert.True(Shown("AdCanvas"));
 		Assert.Equal(8, Find("adImage").GetComponent<Image>().sprite.rect.width);
 		Assert.Equal(1, PlayerPrefs.GetInt("App_ID"));
-		Assert.Contains("open URL: " + Store + "promoone", game.Run("click addownload"));
+		string download = game.Run("click addownload");
+		Assert.Contains("open URL: " + Store + "promoone", download);
+		Assert.Contains("banner shown", download);
 		Assert.False(Shown("AdCanvas"));
 		game = game.Restart();
 		Assert.Equal(6, Find("adImage").GetComponent<Image>().sprite.rect.width);

@@ -136,6 +136,10 @@ public class RuleTests
 		game = game.Restart();
 		Assert.Equal(6, Find("adImage").GetComponent<UnityEngine.UI.Image>().sprite.rect.width);
 		Assert.Equal(0, PlayerPrefs.GetInt("App_ID"));
+		File.Delete(Path.Combine(game.Data, "texture1"));
+		game = game.Restart();
+		Assert.False(Shown("AdCanvas"));
+		Assert.Contains("banner shown", game.Output);
 		game.Dispose();
 	}
 
