@@ -150,12 +150,13 @@ public class Advertise : MonoBehaviour {
         Texture2D texture = new Texture2D(1, 1);
         if (!System.IO.File.Exists(Application.persistentDataPath + "/texture" + i)) {
             i += 1;
+            int totalcount = PlayerPrefs.GetInt("totalcount", 0);
             // Wraps to 0 when i reaches totalcount or is past it. For example, with totalcount 3 the
             // order is 0, 1, 2, 0.
-            if (i >= PlayerPrefs.GetInt("totalcount", 0)) {
+            if (i >= totalcount) {
                 i = 0;
             }
-            if (++missedcount > PlayerPrefs.GetInt("totalcount", 0)) {
+            if (++missedcount > totalcount) {
                 ClickonCloseButton();
                 return;
             }
