@@ -14,17 +14,17 @@ public class Advertise : MonoBehaviour {
     public BannerView bannerView;
     public InterstitialAd interstitial;
     public bool loadinterstitialad = false;
-    private int i = 0, currentindex = 0, missedcount = 0;
+    private int nextindex = 0, currentindex = 0, missedcount = 0;
     public Image adImage;
     public Canvas Adcanvas;
     public static Advertise Instance;
-    ParseJsonData PJD = new ParseJsonData();
+    ParseJsonData parsedjson = new ParseJsonData();
 
     void Start() {
         Instance = this;
         // Resumes the promo rotation where the last shown ad left off, so each launch shows the
         // next cached image.
-        i = PlayerPrefs.GetInt("App_ID", 0);
+        nextindex = PlayerPrefs.GetInt("App_ID", 0);
         StartCoroutine(APIcalling());
         // Only shows the promo when the launch is fresh, not a return from pause, and at least one
         // earlier fetch has finished parsing.
@@ -90,17 +90,17 @@ public class Advertise : MonoBehaviour {
     /// </summary>
     public void Processjson(string JsonString) {
         LitJson.JsonData jsondata = LitJson.JsonMapper.ToObject(JsonString);
-        string name;
+        string imageurl;
         print("Process data");
-        PJD.Status = jsondata["status"].ToString();
+        parsedjson.Status = jsondata["status"].ToString();
         // int.Parse throws on a non-numeric status, which stops parsing before "Addata" is set.
-        PlayerPrefs.SetInt("Status", int.Parse(PJD.Status));
+        PlayerPrefs.SetInt("Status", int.Parse(parsedjson.Status));
         for (int i = 0; i < jsondata["data"].Count; i++) {
             PlayerPrefs.SetString("Applink" + i, jsondata["data"][i]["app_link"].ToString());
-            name = jsondata["data"][i]["full_thumb_image"].ToString();
+            imageurl = jsondata["data"][i]["full_thumb_image"].ToString();
             // Spaces are escaped so the URL is valid for the image request.
-            name = name.Replace(" ", "%20");
-            PJD.full_thumb_image.Add(name);
+            imageurl = imageurl.Replace(" ", "%20");
+            parsedjson.full_thumb_image.Add(imageurl);
         }
         // The number of more-apps links is stored so readers know how many "MoreAppLink"+index
         // keys exist.
@@ -110,7 +110,7 @@ public class Advertise : MonoBehaviour {
         }
         // Set only after every key above is written, so Start never sees half-written link data.
         PlayerPrefs.SetInt("Addata", 1);
-        StartCoroutine(StoreImage(PJD.full_thumb_image));
+        StartCoroutine(StoreImage(parsedjson.full_thumb_image));
     }
     /// <summary>
     /// Downloads each image, keeps a sprite in memory and writes a JPG named "texture"+index under
@@ -130,7 +130,7 @@ public class Advertise : MonoBehaviour {
                     continue;
                 }
                 www.LoadImageIntoTexture(texture);
-                PJD.FullImage.Add(Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0)));
+                parsedjson.FullImage.Add(Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0)));
                 string path = Application.persistentDataPath + "/texture" + i;
                 System.IO.File.WriteAllBytes(path, texture.EncodeToJPG());
                 // totalcount is one past the highest saved index, so a repeated fetch of the same
@@ -141,20 +141,20 @@ public class Advertise : MonoBehaviour {
         PlayerPrefs.SetString("HaveAd", "1");
     }
     /// <summary>
-    /// Shows the cached image at index i, then moves i on with wraparound and saves it. A missing
-    /// file moves to the next index and tries again; once every index has been missed, the promo
-    /// is closed as the close button does.
+    /// Shows the cached image at nextindex, then moves nextindex on with wraparound and saves it. A
+    /// missing file moves to the next index and tries again; once every index has been missed, the
+    /// promo is closed as the close button does.
     /// </summary>
     public void ShowOfflineAds() {     //For  Offline
-        currentindex = i;
+        currentindex = nextindex;
         Texture2D texture = new Texture2D(1, 1);
-        if (!System.IO.File.Exists(Application.persistentDataPath + "/texture" + i)) {
-            i += 1;
+        if (!System.IO.File.Exists(Application.persistentDataPath + "/texture" + nextindex)) {
+            nextindex += 1;
             int totalcount = PlayerPrefs.GetInt("totalcount", 0);
-            // Wraps to 0 when i reaches totalcount or is past it. For example, with totalcount 3 the
-            // order is 0, 1, 2, 0.
-            if (i >= totalcount) {
-                i = 0;
+            // Wraps to 0 when nextindex reaches totalcount or is past it. For example, with totalcount
+            // 3 the order is 0, 1, 2, 0.
+            if (nextindex >= totalcount) {
+                nextindex = 0;
             }
             if (++missedcount > totalcount) {
                 ClickonCloseButton();
@@ -162,16 +162,16 @@ public class Advertise : MonoBehaviour {
             }
             ShowOfflineAds();
         } else {
-            texture.LoadImage(System.IO.File.ReadAllBytes(Application.persistentDataPath + "/texture" + i));
+            texture.LoadImage(System.IO.File.ReadAllBytes(Application.persistentDataPath + "/texture" + nextindex));
             Sprite sprite1 = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
             adImage.sprite = sprite1;
             adImage.gameObject.SetActive(true);
-            i += 1;
-            if (i == PlayerPrefs.GetInt("totalcount", 0)) {
-                i = 0;
+            nextindex += 1;
+            if (nextindex == PlayerPrefs.GetInt("totalcount", 0)) {
+                nextindex = 0;
             }
             // Saved so the next launch starts at the following image.
-            PlayerPrefs.SetInt("App_ID", i);
+            PlayerPrefs.SetInt("App_ID", nextindex);
         }
     }
     private AdRequest CreateAdRequest()                 // Request Banner and Interstatio
