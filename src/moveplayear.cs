@@ -55,7 +55,7 @@ public class moveplayear : MonoBehaviour
 					Touch touch =Input.GetTouch(i);
 					if(touch.phase == TouchPhase.Began)
 					{
-						Vector2 position = (Vector2) Camera.main.ScreenToWorldPoint(touch.position);
+						Vector2 position = Camera.main.ScreenToWorldPoint(touch.position);
 						// World y of 0 is taken as the centre line splitting the halves.
 						if(position.y > 0)
 						{
@@ -88,7 +88,7 @@ public class moveplayear : MonoBehaviour
 					}
 					if(touch.phase == TouchPhase.Moved)
 					{
-						Vector2 position = (Vector2) Camera.main.ScreenToWorldPoint(touch.position);
+						Vector2 position = Camera.main.ScreenToWorldPoint(touch.position);
 						if(position.y > 0)
 						{
 							if(PlayerPrefs.GetInt("playear", 1) == 2)
@@ -106,7 +106,7 @@ public class moveplayear : MonoBehaviour
 					if(touch.phase == TouchPhase.Ended)
 					{
 						// Only the highlight of the half where the finger lifts is switched off.
-						Vector2 position = (Vector2) Camera.main.ScreenToWorldPoint(touch.position);
+						Vector2 position = Camera.main.ScreenToWorldPoint(touch.position);
 						if(count == 1 && position.y > 0)
 						{
 							count = 0;
