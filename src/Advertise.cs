@@ -121,8 +121,7 @@ public class Advertise : MonoBehaviour {
             // An empty URL is skipped, which leaves a gap in the file numbering. ShowOfflineAds
             // steps over missing files.
             if (Urls[i] != string.Empty) {
-                Texture2D texture;
-                texture = new Texture2D(800, 480);
+                Texture2D texture = new Texture2D(800, 480);
                 WWW www = new WWW(Urls[i]);
                 yield return www;
                 // A failed download saves nothing, so no blank texture is cached as a promo.
@@ -163,8 +162,7 @@ public class Advertise : MonoBehaviour {
             ShowOfflineAds();
         } else {
             texture.LoadImage(System.IO.File.ReadAllBytes(Application.persistentDataPath + "/texture" + nextindex));
-            Sprite sprite1 = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
-            adImage.sprite = sprite1;
+            adImage.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
             adImage.gameObject.SetActive(true);
             nextindex += 1;
             if (nextindex == PlayerPrefs.GetInt("totalcount", 0)) {

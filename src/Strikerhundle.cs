@@ -996,10 +996,9 @@ public class Strikerhundle: MonoBehaviour
 
 		hockeybackground.transform.localScale = new Vector3 (1f, 0.2196214f, 0.9516299f);
 		var width = sr.sprite.bounds.size.x;
-		var height = sr.sprite.bounds.size.y;
-		float worldScreenHeight1 = Camera.main.orthographicSize * 2.0f;
-		float worldScreenWidth1 = worldScreenHeight1 / Screen.height * Screen.width;
-		hockeybackground.transform.localScale = new Vector3 (worldScreenWidth1/width, hockeybackground.transform.localScale.y, 1);
+		float worldScreenHeight = Camera.main.orthographicSize * 2.0f;
+		float worldScreenWidth = worldScreenHeight / Screen.height * Screen.width;
+		hockeybackground.transform.localScale = new Vector3 (worldScreenWidth/width, hockeybackground.transform.localScale.y, 1);
 
 	}
 }
