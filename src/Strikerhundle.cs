@@ -930,7 +930,7 @@ public class Strikerhundle: MonoBehaviour
 		{
 			velocityvector.x =  8.5f;
 		}
-		else if (GetComponent<Rigidbody> ().velocity.x < -8.5f)
+		else if (velocityvector.x < -8.5f)
 		{
 			velocityvector.x = -8.5f;
 		}
@@ -938,7 +938,7 @@ public class Strikerhundle: MonoBehaviour
 		{
 			velocityvector.y = 8.5f;
 		}
-		else if (GetComponent<Rigidbody>().velocity.y < -8.5f)
+		else if (velocityvector.y < -8.5f)
 		{
 			velocityvector.y = -8.5f;
 		}
